@@ -63,6 +63,7 @@ public static class Program
             {
                 case "move":
                     Press(Direction(words[1]), 0.1f);
+                    Host.Run(0.5f);
                     break;
                 case "pick":
                     Key("PickUp", new InputAction.CallbackContext { performed = true });
@@ -98,7 +99,7 @@ public static class Program
     }
 
     /// <summary>
-    /// The movement key goes down for the given seconds, then comes up for 0.5 s of frames.
+    /// The movement key goes down with the given input and comes up after the given seconds.
     /// </summary>
     public static void Press(Vector2 input, float seconds)
     {
@@ -108,7 +109,6 @@ public static class Program
         Host.Run(seconds);
         Hold(Vector2.zero);
         Key(method, new InputAction.CallbackContext { canceled = true, duration = seconds });
-        Host.Run(0.5f);
     }
 
     static void Hold(Vector2 input)
