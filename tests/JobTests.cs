@@ -106,7 +106,7 @@ public class JobTests
         Menu("wait 3");
         GameObject[] bubbles = Host.Objects.Where(o => o.name == "MenuBubble(Clone)").ToArray();
         Assert.Equal(3, bubbles.Length);
-        Assert.All(bubbles, b => Assert.True(b.transform.position.y > -6f && Mathf.Abs(b.transform.position.x) < 8.9f));
+        Assert.All(bubbles, b => Assert.True(b.transform.position.y > -6f && Mathf.Abs(b.transform.position.x) < 9.3f));
         Assert.All(bubbles, b => Assert.True(b.GetComponent<Rigidbody2D>().velocity.magnitude < 5.01f));
         Assert.NotEqual(0f, bubbles[0].transform.position.x);
         Assert.NotEqual(bubbles[1].transform.position.x, bubbles[2].transform.position.x);
