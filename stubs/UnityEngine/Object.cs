@@ -175,8 +175,6 @@ namespace UnityEngine
 
         public Transform parent { get; private set; }
 
-        public int childCount => children.Count;
-
         public Vector3 position
         {
             get => parent == null ? localPosition : parent.position + localPosition;
