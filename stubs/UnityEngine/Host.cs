@@ -282,11 +282,12 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName)
         {
-            if (!Host.scenes.Any(s => s.name == sceneName))
+            int index = Host.scenes.FindIndex(s => s.name == sceneName);
+            if (index < 0)
             {
                 throw new ArgumentException("Scene '" + sceneName + "' is not in the build settings");
             }
-            Host.Load(Host.scenes.FindIndex(s => s.name == sceneName));
+            Host.Load(index);
         }
     }
 }

@@ -98,9 +98,10 @@ namespace UnityEngine
         {
             RaycastHit2D hit = default;
             float nearest = float.MaxValue;
+            Vector2 step = direction.normalized;
             foreach (BoxCollider2D box in Host.Live<BoxCollider2D>().Where(b => b.enabled && (layerMask & (1 << b.gameObject.layer)) != 0))
             {
-                if (box.Crosses(origin, direction.normalized, distance, out float enter) && enter < nearest)
+                if (box.Crosses(origin, step, distance, out float enter) && enter < nearest)
                 {
                     nearest = enter;
                     hit.collider = box;
