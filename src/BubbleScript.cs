@@ -127,7 +127,7 @@ public class BubbleScript : MonoBehaviour
         colider.enabled = false;
         animator.enabled = true;
 
-        if (transform.parent != null)
+        if (transform.parent != null && transform.parent.GetComponent<MovementC>() != null)
         {
             transform.parent.gameObject.GetComponent<MovementC>().setThePicker(false);
             this.transform.SetParent(null);

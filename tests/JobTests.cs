@@ -236,6 +236,11 @@ public class JobTests
         Assert.Same(Find("Player").transform, bubble.transform.parent);
         Run(Right, "wait 0.2");
         Assert.True(bubble == null);
+        Level();
+        bubble = Find("Bubble(Clone)");
+        Find("Flames").transform.position = bubble.transform.position;
+        Run("wait 0.6");
+        Assert.True(bubble == null);
     }
 
     [Fact]
