@@ -96,7 +96,7 @@ public class BubbleScript : MonoBehaviour
         {
             if (_stolenProperty.Equals("Fire"))
             {
-                Destroy(collision.gameObject.gameObject);
+                Destroy(collision.gameObject);
             }
 
             StartAnim();

@@ -39,7 +39,7 @@ public class BubbleSpawner : MonoBehaviour
         
         audioSource.Play();
         // The bubble is parented under child 0 and starts at its position.
-        bubbleInstance = Instantiate(bubblePrefab, transform.GetChild(0).transform);
+        bubbleInstance = Instantiate(bubblePrefab, transform.GetChild(0));
         bubbleInstance.GetComponent<BubbleScript>().SetSpawner(this.gameObject);
     }
 }

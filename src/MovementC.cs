@@ -93,7 +93,7 @@ public class MovementC : MonoBehaviour
                 {
                     animator.Play("PepeWalkDown");
                     // Child 0 turns to face the move: 0 down, 180 up, 270 left, 90 right.
-                    transform.GetChild(0).transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+                    transform.GetChild(0).rotation = Quaternion.Euler(0f, 0f, 0f);
                 }
             }
             if (direction == Direction.up)
@@ -102,7 +102,7 @@ public class MovementC : MonoBehaviour
                 if (!itemPicked)
                 {
                     animator.Play("PlayerWalkUp");
-                    transform.GetChild(0).transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+                    transform.GetChild(0).rotation = Quaternion.Euler(0f, 0f, 180f);
                 }
             }
             if (direction == Direction.left)
@@ -111,7 +111,7 @@ public class MovementC : MonoBehaviour
                 if (!itemPicked)
                 {
                     animator.Play("PlayerWalkLeft");
-                    transform.GetChild(0).transform.rotation = Quaternion.Euler(0f, 0f, 270f);
+                    transform.GetChild(0).rotation = Quaternion.Euler(0f, 0f, 270f);
                 }
             }
             if (direction == Direction.right)
@@ -120,7 +120,7 @@ public class MovementC : MonoBehaviour
                 if (!itemPicked)
                 {
                     animator.Play("PlayerWalkRight");
-                    transform.GetChild(0).transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+                    transform.GetChild(0).rotation = Quaternion.Euler(0f, 0f, 90f);
                 }
             }
 
