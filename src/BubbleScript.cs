@@ -129,7 +129,7 @@ public class BubbleScript : MonoBehaviour
 
         if (transform.parent != null && transform.parent.GetComponent<MovementC>() != null)
         {
-            transform.parent.gameObject.GetComponent<MovementC>().setThePicker(false);
+            transform.parent.gameObject.GetComponent<MovementC>().setItemPicked(false);
             this.transform.SetParent(null);
 
         }

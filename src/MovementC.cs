@@ -416,6 +416,6 @@ public class MovementC : MonoBehaviour
     /// <summary>
     /// Called by the bubble when it bursts.
     /// </summary>
-    public void setThePicker(bool p) { itemPicked = p; }
+    public void setItemPicked(bool p) { itemPicked = p; }
 
 }
